@@ -1,0 +1,15 @@
+using System.ServiceModel;
+
+namespace KactusDiscovery
+{
+	public class ServiceWrapper<T>
+	{
+		public T Channel { get; private set; }
+
+		public ServiceWrapper(string host, string port)
+		{
+			EndpointAddress direccion = new EndpointAddress("net.tcp://" + host + ":" + port + "/" + typeof(T).Name);
+			Channel = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), direccion).CreateChannel();
+		}
+	}
+}
