@@ -294,13 +294,13 @@ namespace KEd3pccoBD
 			{
 				p_data_out = 0;
 				p_txtError = ex.Message;
-				return 0;
+				return 1;
 			}
 			catch (TimeoutException ex)
 			{
 				p_data_out = 0;
 				p_txtError = ex.Message;
-				return 0;
+				return 1;
 			}catch (Exception ex)
 			{
 				throw new COMException(ex.Message);

@@ -61,6 +61,8 @@ namespace KEd3pccoBD.Tests
 			Assert.Equal("Usuario y clave son obligatorios", error);
 			Assert.Equal(0, Login("ana"));
 			Assert.Equal(new object[] { "ana" }, datos);
+			host.Abort();
+			Assert.Equal(1, Login("ana"));
 		}
 
 		[Fact]
