@@ -127,7 +127,7 @@ namespace KEd3pccoBD
 			}
 			catch (TimeoutException ex)
 			{
-				throw new COMException(ex.GetType().FullName + Message);
+				throw new COMException(ex.GetType().FullName + MensajeInactividad);
 			}catch (Exception ex)
 			{
 				throw new COMException(ex.GetType().FullName + ex.Message);
@@ -151,7 +151,7 @@ namespace KEd3pccoBD
 			}
 			catch (TimeoutException ex)
 			{
-				throw new COMException(ex.GetType().FullName + Message);
+				throw new COMException(ex.GetType().FullName + MensajeInactividad);
 			}catch (Exception ex)
 			{
 				throw new COMException(ex.GetType().FullName + ex.Message);
@@ -174,7 +174,7 @@ namespace KEd3pccoBD
 			}
 			catch (TimeoutException ex)
 			{
-				throw new COMException(ex.GetType().FullName + Message);
+				throw new COMException(ex.GetType().FullName + MensajeInactividad);
 			}catch (Exception ex)
 			{
 				throw new COMException(ex.GetType().FullName + ex.Message);	
@@ -197,7 +197,7 @@ namespace KEd3pccoBD
 			}
 			catch (TimeoutException ex)
 			{
-				throw new COMException(ex.GetType().FullName + Message);
+				throw new COMException(ex.GetType().FullName + MensajeInactividad);
 			}catch (Exception ex)
 			{
 				throw new COMException(ex.GetType().FullName + ex.Message);
@@ -220,14 +220,14 @@ namespace KEd3pccoBD
 			}
 			catch (TimeoutException ex)
 			{
-				throw new COMException(ex.GetType().FullName + Message);
+				throw new COMException(ex.GetType().FullName + MensajeInactividad);
 			}catch (Exception ex)
 			{
 				throw new COMException(ex.GetType().FullName + ex.Message);
 			}		
 		}
 
-		string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+		string MensajeInactividad = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
 
 		#endregion
@@ -331,11 +331,11 @@ namespace KEd3pccoBD
 			}
 			catch (CommunicationException ex)
 			{
-				throw new COMException(ex.GetType().FullName + Message);
+				throw new COMException(ex.GetType().FullName + MensajeInactividad);
 			}
 			catch (TimeoutException ex)
 			{
-				throw new COMException(ex.GetType().FullName + Message);
+				throw new COMException(ex.GetType().FullName + MensajeInactividad);
 			}
 			catch (Exception ex)
 			{
@@ -355,11 +355,11 @@ namespace KEd3pccoBD
 			}
 			catch (CommunicationException ex)
 			{
-				throw new COMException(ex.GetType().FullName  + "  " + Message);
+				throw new COMException(ex.GetType().FullName  + "  " + MensajeInactividad);
 			}
 			catch (TimeoutException ex)
 			{
-				throw new COMException(ex.GetType().FullName  + "  " + Message);
+				throw new COMException(ex.GetType().FullName  + "  " + MensajeInactividad);
 			}
 			catch (Exception ex)
 			{
@@ -378,11 +378,11 @@ namespace KEd3pccoBD
 			}
 			catch (CommunicationException ex)
 			{
-				throw new COMException(ex.GetType().FullName  + "  " + Message);
+				throw new COMException(ex.GetType().FullName  + "  " + MensajeInactividad);
 			}
 			catch (TimeoutException ex)
 			{
-				throw new COMException(ex.GetType().FullName  + "  " + Message);
+				throw new COMException(ex.GetType().FullName  + "  " + MensajeInactividad);
 			}
 			catch (Exception ex)
 			{
@@ -405,11 +405,11 @@ namespace KEd3pccoBD
 			}
 			catch (CommunicationException ex)
 			{
-				throw new COMException(ex.GetType().FullName  + "  " + Message);
+				throw new COMException(ex.GetType().FullName  + "  " + MensajeInactividad);
 			}
 			catch (TimeoutException ex)
 			{
-				throw new COMException(ex.GetType().FullName  + "  " + Message);
+				throw new COMException(ex.GetType().FullName  + "  " + MensajeInactividad);
 			}
 			catch (Exception ex)
 			{
@@ -431,11 +431,11 @@ namespace KEd3pccoBD
 			}
 			catch (CommunicationException ex)
 			{
-				throw new COMException(ex.GetType().FullName  + "  " + Message);
+				throw new COMException(ex.GetType().FullName  + "  " + MensajeInactividad);
 			}
 			catch (TimeoutException ex)
 			{
-				throw new COMException(ex.GetType().FullName  + "  " + Message);
+				throw new COMException(ex.GetType().FullName  + "  " + MensajeInactividad);
 			}
 			catch (Exception ex)
 			{
@@ -457,11 +457,11 @@ namespace KEd3pccoBD
 			}
 			catch (CommunicationException ex)
 			{
-				throw new COMException(ex.GetType().FullName  + "  " + Message);
+				throw new COMException(ex.GetType().FullName  + "  " + MensajeInactividad);
 			}
 			catch (TimeoutException ex)
 			{
-				throw new COMException(ex.GetType().FullName  + "  " + Message);
+				throw new COMException(ex.GetType().FullName  + "  " + MensajeInactividad);
 			}
 			catch (Exception ex)
 			{
